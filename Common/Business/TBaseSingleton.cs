@@ -23,6 +23,11 @@ namespace Quest.Tuning.Common.Business
 
         protected abstract void ApplicationExit();
 
+        private string GetInstanceName(TDatabaseType aDatabaseType)
+        {
+            return TBaseCommon.SQLOPTIMIZER + " " + aDatabaseType + " " + GetApplicationPathFromRegedit().Replace('\\', '/');
+        }
+
         /// <summary>
         /// True when another instance holds this database type and install; otherwise this one
         /// takes it.
@@ -30,7 +35,7 @@ namespace Quest.Tuning.Common.Business
         public bool IsRunning(TDatabaseType aDatabaseType)
         {
             bool lvCreated;
-            FName = TBaseCommon.SQLOPTIMIZER + " " + aDatabaseType + " " + GetApplicationPathFromRegedit().Replace('\\', '/');
+            FName = GetInstanceName(aDatabaseType);
             Mutex lvMutex = new Mutex(true, FName, out lvCreated);
             if (!lvCreated)
             {
@@ -55,7 +60,7 @@ namespace Quest.Tuning.Common.Business
 
             using (RegistryKey lvKey = Registry.CurrentUser.CreateSubKey(TBaseCommon.C_RegistryKey))
             {
-                lvKey.SetValue(FName, aHandle.ToInt64(), RegistryValueKind.QWord);
+                lvKey.SetValue(GetInstanceName(aDatabaseType), aHandle.ToInt64(), RegistryValueKind.QWord);
             }
         }
 
