@@ -576,6 +576,13 @@ namespace Quest.Tuning.SQLSvr.Presentation.Main
             // Check if the application is terminating, because then we don't want to log the exception.
             if (!isTerminating)
             {
+                // Before the container exists, the exception is logged directly.
+                if (FContainer == null)
+                {
+                    TBaseLogMessage.SendException(LogCategory.Information, e);
+                    return;
+                }
+
                 // Log the exception
                 Lazy<IWpfLogMessageService> lvLogMessageService = FContainer.GetExport<IWpfLogMessageService>();
                 
