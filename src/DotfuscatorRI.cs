@@ -107,10 +107,9 @@ namespace Quest.Tuning.SQLSvr.Presentation.Main
             {
                 if (!SQLVersion.Key.Module.Equals(string.Empty))
                 {
-                    // The delimiter is appended so that the value has the same form as a delimited
-                    // version. For example, "2012" becomes "2012 - ".
-                    lvVersionDict.Add("Major", SQLVersion.Key.Version + C_Version_Delimiter);
-                    lvVersionDict.Add(SQLVersion.Key.Module, SQLVersion.Key.Version + C_Version_Delimiter);
+                    // The whole version is the major version. For example, "2012" stays "2012".
+                    lvVersionDict.Add("Major", SQLVersion.Key.Version);
+                    lvVersionDict.Add(SQLVersion.Key.Module, SQLVersion.Key.Version);
                 }
             }
             return lvVersionDict;

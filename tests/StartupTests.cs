@@ -45,7 +45,7 @@ namespace Tests
             Assert.Equal(new[] { "2008", "2012" }, DotfuscatorRI.GetSQLSvrVersion().Keys);
 
             DotfuscatorRI.SendSQLSvrVersionDetails();
-            Assert.Equal(new Dictionary<string, string> { { "Major", "2012 - " }, { "FindSQL", "2012 - " } }, DotfuscatorRI.GetSQLSvrVersionDetails());
+            Assert.Equal(new Dictionary<string, string> { { "Major", "2012" }, { "FindSQL", "2012" } }, DotfuscatorRI.GetSQLSvrVersionDetails());
 
             TConnectionManager.ModuleDBVerUsage.Add(new ModuleVersionPair("Tuning", "2014 - RTM"), 1);
             DotfuscatorRI.SendSQLSvrVersionDetails();
