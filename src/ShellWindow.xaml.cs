@@ -132,7 +132,7 @@ namespace Quest.Tuning.SQLSvr.Presentation.Main
             src = HwndSource.FromHwnd(windowHandle);
             src.AddHook(WndProc);
 
-            TWpfSingleton.Instance.InitSingleton(windowHandle, TDatabaseType.dbSqlserver);
+            TWpfSingleton.Instance.InitSingleton(windowHandle, TDatabaseType.SqlServer);
 
             if (!TWpfSingleton.Instance.IsStandaloneLaunch())
             {

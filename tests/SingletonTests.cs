@@ -10,7 +10,7 @@ namespace Tests
         public void ASecondStartIsToldWhileTheFirstHoldsTheInstance()
         {
             Assert.False(TWpfSingleton.Instance.IsRunning(TDatabaseType.SqlServer));
-            Assert.True(TWpfSingleton.Instance.IsRunning(TDatabaseType.dbSqlserver));
+            Assert.True(TWpfSingleton.Instance.IsRunning(TDatabaseType.SqlServer));
 
             TWpfSingleton.Instance.UnInitSingleton();
             Assert.False(TWpfSingleton.Instance.IsRunning(TDatabaseType.SqlServer));

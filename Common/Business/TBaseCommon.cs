@@ -4,13 +4,9 @@ using Microsoft.Win32;
 
 namespace Quest.Tuning.Common.Business
 {
-    /// <summary>
-    /// SqlServer and dbSqlserver are one value under two names.
-    /// </summary>
     public enum TDatabaseType
     {
-        SqlServer,
-        dbSqlserver = SqlServer
+        SqlServer
     }
 
     public static class TBaseCommon
