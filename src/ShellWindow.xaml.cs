@@ -86,7 +86,7 @@ namespace Quest.Tuning.SQLSvr.Presentation.Main
         {
             // Only 1027 (WM_USER + 3) is marked handled and forwarded; every other message falls
             // through unhandled.
-            if (msg == 1027)  //WM_USER + 3
+            if (msg == TBaseSingleton.WM_NOTIFYINSTANCE)  //WM_USER + 3
             {
                 handled = true;
                 WndProcMessage wndProcMsg = new WndProcMessage(hWnd, msg, wParam, lParam);
