@@ -186,10 +186,9 @@ namespace Quest.Tuning.SQLSvr.Presentation.Main
             FCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ApplicationController).Assembly));
 
             // Add the Infrastructure assembly, so the Infrastructure classes can get resolved.
-            AssemblyCatalog lvAssemblyCatalogCommon = new AssemblyCatalog(typeof(TCommon).Assembly);
             // Every assembly that exports parts must be listed here, or imports from that module
             // fail when the controller is resolved.
-            FCatalog.Catalogs.Add(lvAssemblyCatalogCommon);
+            FCatalog.Catalogs.Add(new AssemblyCatalog(typeof(TCommon).Assembly));
 
             FCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ICopyDataControl).Assembly));
             FCatalog.Catalogs.Add(new AssemblyCatalog(typeof(ITabService).Assembly));
